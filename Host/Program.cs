@@ -87,8 +87,9 @@ public class Player
 		buttons.Clear();
 		GameObject top = null;
 		foreach (GameObject m in Scenes.modals) if (Visible(m)) top = m;
+		// A panel that is shown covers the screen: only it is seen and pressed.
 		foreach (GameObject go in Engine.Objects) {
-			if (go.transform.parent == null) Show(go, 0, top == null || go == top, sb);
+			if (go.transform.parent == null && (top == null || go == top)) Show(go, 0, sb);
 		}
 		foreach (GameObject go in Engine.Objects) {
 			SpriteRenderer r = go.GetComponent<SpriteRenderer>();
@@ -117,7 +118,7 @@ public class Player
 		return true;
 	}
 
-	void Show(GameObject go, int depth, bool pressable, StringBuilder sb)
+	void Show(GameObject go, int depth, StringBuilder sb)
 	{
 		if (!go.activeSelf || go.transform.localPosition.x <= -1000) return;
 		string indent = new string(' ', depth * 2);
@@ -128,7 +129,7 @@ public class Player
 			Text label = go.transform.childCount > 0 ? go.transform.GetChild(0).GetComponent<Text>() : null;
 			string sprite = image != null && image.sprite != null ? " (" + image.sprite.name + ")" : string.Empty;
 			string number = "-";
-			if (pressable && button.enabled && button.interactable) {
+			if (button.enabled && button.interactable) {
 				buttons.Add(button);
 				number = buttons.Count.ToString();
 			}
@@ -142,7 +143,7 @@ public class Player
 			if (go.name.EndsWith("Selector")) sb.AppendFormat(CultureInfo.InvariantCulture, " @{0:0},{1:0}", go.transform.position.x, go.transform.position.y);
 			sb.Append("\n");
 		}
-		for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1, pressable, sb);
+		for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1, sb);
 	}
 
 	static string Plain(string text)

@@ -205,6 +205,7 @@ public static class Scenes
 		gm.selectPrefab.AddComponent<SpriteRenderer>();
 		gm.helpPrefab = Prefab("Help", null);
 		gm.helpPrefab.AddComponent<SpriteRenderer>();
+		gm.helpPrefab.SetActive(false);
 
 		Transform ui = Obj("Interface").transform;
 		gm.title = sg.title = Label("Title", ui, string.Empty);

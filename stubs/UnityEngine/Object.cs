@@ -9,8 +9,10 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name = string.Empty;
+		string objectName = string.Empty;
 		internal bool destroyed;
+
+		public virtual string name { get { return objectName; } set { objectName = value; } }
 
 		// Unity: a destroyed object tests false.
 		public static implicit operator bool(Object o) { return o != null && !o.destroyed; }
@@ -96,6 +98,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject;
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 	}
