@@ -18,7 +18,7 @@ public class SceneGame : MonoBehaviour
 
 	public void SceneHome()
 	{
-		MainManager.instance.clicSound.Play ();
+		if (MainManager.instance.soundEffects == 1) MainManager.instance.clicSound.Play ();
 		SceneManager.LoadScene ("Home");
 	}
 }
