@@ -151,4 +151,76 @@ public class MenuTests
 		Assert.Equal(new[] { "Empty", names[1], "Empty" }, s.screen.Split('\n').Where(l => l.Contains("] ") && !l.Contains("Favorite") || l.Trim() == "Empty").Take(3).Select(l => l.Split("] ").Last().Trim()));
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("favorites0filename"));
 	}
+
+	[Fact]
+	public void GraphicsChoiceMovesSelectorsIsSavedOnHomeAndUsedByTheGame()
+	{
+		using Session s = new Session();
+		s.Press("Graphics");
+		Assert.Contains("TileSelector: Selector @-150,200", s.screen);
+		s.Press("Tileset 2");
+		s.Press("Background 2");
+		Assert.Contains("TileSelector: Selector @150,200", s.screen);
+		Assert.Contains("BackgroundSelector: Selector @150,-200", s.screen);
+		s.Press("Home");
+
+		s.Start();
+		s.Press("Graphics");
+		Assert.Contains("TileSelector: Selector @150,200", s.screen);
+		s.Press("Home");
+		s.Press("Classic");
+		s.Press("Garden");
+		s.Press("Play");
+		Assert.Contains("Background: Background_01", s.screen);
+		Assert.All(s.Tiles(), t => Assert.StartsWith("Tiles_01/", t.sprite));
+	}
+
+	[Fact]
+	public void OptionsCycleShadingSwitchSoundAndDeleteData()
+	{
+		using Session s = new Session();
+		s.Press("Options");
+		s.Press("Shading: Occlusion");
+		s.Press("Shading: Z-Order");
+		Assert.Contains("Shading: None", s.screen);
+		s.Press("Sound Effects: ON");
+		Assert.Contains("Sound Effects: OFF", s.screen);
+		s.Press("Home");
+		Assert.DoesNotContain("sound:", s.screen);
+
+		s.Start();
+		s.Press("Options");
+		Assert.Contains("Shading: None", s.screen);
+		Assert.Contains("Sound Effects: OFF", s.screen);
+		PlayerPrefs.SetInt("classic1isLocked", 0);
+		s.Press("Delete data");
+		Assert.Contains("Delete all your data?", s.screen);
+		s.Press("OK");
+		Assert.Contains("Shading: Occlusion", s.screen);
+		Assert.Contains("Sound Effects: ON", s.screen);
+		Assert.Equal(1, PlayerPrefs.GetInt("classic1isLocked"));
+		Assert.Equal(6, Dailies().Distinct().Count(n => n != string.Empty));
+		s.Press("Home");
+		s.Press("Classic");
+		Assert.Contains("[-] Tower", s.screen);
+	}
+
+	[Fact]
+	public void RegainingFocusOnAnotherDayGoesHomeWithNewDailies()
+	{
+		using Session s = new Session();
+		s.Press("Daily");
+		s.Press(Dailies()[0]);
+		s.Press("Play");
+		s.Press("Pause");
+		s.Press("Quit");
+		Assert.Equal(1, PlayerPrefs.GetInt("daily0gamesPlayed"));
+
+		MainManager.instance.dayOfTheYear = DateTime.Now.DayOfYear % 365 + 1;
+		s.Do("focus off");
+		s.Do("focus on");
+		Assert.Equal("Home", s.Scene);
+		Assert.Equal(DateTime.Now.DayOfYear, PlayerPrefs.GetInt("dayOfTheYear"));
+		Assert.Equal(0, PlayerPrefs.GetInt("daily0gamesPlayed"));
+	}
 }
