@@ -77,9 +77,11 @@ public class Session : IDisposable
 		}
 	}
 
+	// No script failed on the way.
 	public void Dispose()
 	{
 		Console.SetOut(oldOut);
 		Console.SetError(oldErr);
+		Assert.DoesNotContain("ERROR", errors.ToString());
 	}
 }
