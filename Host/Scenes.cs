@@ -174,8 +174,8 @@ public static class Scenes
 	{
 		SceneOptions so = Obj("Options").AddComponent<SceneOptions>();
 		Label("Title", so.transform, "Options");
-		so.txtShadingMode = Btn("Shading", so.transform, so.ButtonShadingMode).GetComponentInChildren();
-		so.txtSoundEffects = Btn("Sound", so.transform, so.ButtonSoundEffects).GetComponentInChildren();
+		so.txtShadingMode = Btn("Shading", so.transform, so.ButtonShadingMode).Caption();
+		so.txtSoundEffects = Btn("Sound", so.transform, so.ButtonSoundEffects).Caption();
 		Btn("Delete data", so.transform, so.ButtonDeleteDataAlert);
 		Btn("Home", so.transform, so.SceneHome);
 		so.alertBox = Modal("AlertBox");
@@ -292,7 +292,7 @@ public static class Scenes
 		return b;
 	}
 
-	static Text GetComponentInChildren(this Button b)
+	static Text Caption(this Button b)
 	{
 		return b.transform.GetChild(0).GetComponent<Text>();
 	}
