@@ -52,16 +52,14 @@ namespace UnityEngine
 	{
 		internal List<Component> components = new List<Component>();
 		internal bool persistent;
-		internal bool asset;
 		bool active = true;
 
 		public GameObject(string name = "GameObject") : this(name, false) { }
 
 		// An asset (a prefab) is outside every scene: not found, not updated, not destroyed on load.
-		internal GameObject(string name, bool isAsset)
+		internal GameObject(string name, bool asset)
 		{
 			this.name = name;
-			asset = isAsset;
 			Transform t = new Transform();
 			t.gameObject = this;
 			components.Add(t);

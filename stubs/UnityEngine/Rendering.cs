@@ -83,16 +83,16 @@ namespace UnityEngine
 		}
 
 		// Orthographic: the screen's height spans twice the size, centred on the camera.
+		float unit { get { return 2 * orthographicSize / pixelHeight; } }
+
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
-			float unit = 2 * orthographicSize / pixelHeight;
 			Vector3 c = transform.position;
 			return new Vector3(c.x + (p.x - pixelWidth / 2f) * unit, c.y + (p.y - pixelHeight / 2f) * unit, p.z);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
-			float unit = 2 * orthographicSize / pixelHeight;
 			Vector3 c = transform.position;
 			return new Vector3(pixelWidth / 2f + (p.x - c.x) / unit, pixelHeight / 2f + (p.y - c.y) / unit, p.z);
 		}

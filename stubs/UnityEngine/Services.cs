@@ -50,7 +50,6 @@ namespace UnityEngine
 				asset = new TextAsset { bytes = File.ReadAllBytes(file + ".bytes") };
 			} else if (File.Exists(file + ".png")) {
 				Texture2D t = WWW.Png(File.ReadAllBytes(file + ".png"));
-				t.name = Path.GetFileName(path);
 				asset = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
 			}
 			if (asset == null) return null;
