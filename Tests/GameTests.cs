@@ -12,9 +12,7 @@ public class GameTests
 		Session s = new Session(prefs);
 		PlayerPrefs.SetInt("classic" + layout + "isLocked", 0);
 		s.Start();
-		s.Press("Classic");
-		s.Press(new[] { "Garden", "Tower", "Bridge" }[layout]);
-		s.Press("Play");
+		s.PlayClassic(new[] { "Garden", "Tower", "Bridge" }[layout]);
 		return s;
 	}
 
@@ -201,9 +199,7 @@ public class GameTests
 		s.Press("Options");
 		s.Press("Shading: Occlusion");
 		s.Press("Home");
-		s.Press("Classic");
-		s.Press("Tower");
-		s.Press("Play");
+		s.PlayClassic("Tower");
 		Assert.Equal(new[] { "grey 0.84", "grey 0.92", "white", "grey 0.84" }, s.Tiles().Take(4).Select(t => t.colour));
 	}
 
@@ -232,9 +228,7 @@ public class GameTests
 			PlayerPrefs.SetInt("classic" + i + (i == 4 ? "level" : "time"), 3);
 		}
 		s.Start();
-		s.Press("Classic");
-		s.Press("Garden");
-		s.Press("Play");
+		s.PlayClassic("Garden");
 		s.Play();
 		Assert.Contains("You reach the Tiger Level ! | Extra Layout Steps unlocked !", s.screen);
 		Assert.Equal(0, PlayerPrefs.GetInt("classic5isLocked"));

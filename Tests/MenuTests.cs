@@ -168,9 +168,7 @@ public class MenuTests
 		s.Press("Graphics");
 		Assert.Contains("TileSelector: Selector @150,200", s.screen);
 		s.Press("Home");
-		s.Press("Classic");
-		s.Press("Garden");
-		s.Press("Play");
+		s.PlayClassic("Garden");
 		Assert.Contains("Background: Background_01", s.screen);
 		Assert.All(s.Tiles(), t => Assert.StartsWith("Tiles_01/", t.sprite));
 	}

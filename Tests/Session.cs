@@ -44,6 +44,14 @@ public class Session : IDisposable
 		return Do(m[nth].Groups[1].Value);
 	}
 
+	// From Home: the classic layout's details, then its game.
+	public string PlayClassic(string layout)
+	{
+		Press("Classic");
+		Press(layout);
+		return Press("Play");
+	}
+
 	public string Scene { get { return Regex.Match(screen, "== (.*) ==").Groups[1].Value; } }
 
 	public record Tile(string name, int face, string sprite, string colour, int x, int y, bool open);
