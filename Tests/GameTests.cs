@@ -82,7 +82,6 @@ public class GameTests
 		s.Press("Resume");
 		Assert.Contains("| 1:30", s.screen);
 		s.Do("focus off");
-		s.Do("focus on");
 		Assert.Contains("Paused", s.screen);
 
 		s.Press("Restart");
@@ -188,6 +187,13 @@ public class GameTests
 			Assert.Empty(s.Tiles());
 			s.Press("Restart");
 		}
+
+		// A deal that fails every try keeps each tile once on the board.
+		s.Press("Pause");
+		Random.InitState(2914);
+		s.Press("Restart");
+		Assert.Contains("Failed to shuffle", s.errors.ToString());
+		Assert.Contains("\n  6 | ", s.screen);
 	}
 
 	[Fact]

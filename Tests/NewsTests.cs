@@ -14,6 +14,14 @@ public class NewsTests
 		Assert.Contains("OpenURL market://details?id=com.example.tilegarden", s.output.ToString());
 		s.Press("Classic");
 		Assert.Contains("Banner (banner_a.png)", s.screen);
+
+		// A new fetch keeps the entry already shown.
+		s.Do("focus off");
+		s.Do("focus on");
+		for (int i = 0; i < 100 && Engine.Busy; i++) s.Do("wait 0.1");
+		s.output.GetStringBuilder().Clear();
+		s.Press("Banner");
+		Assert.Contains("com.example.tilegarden", s.output.ToString());
 	}
 
 	[Fact]

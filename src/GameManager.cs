@@ -366,19 +366,18 @@ public class GameManager : MonoBehaviour {
 			Debug.Log("Filled in " +shuffleCounter+ " tries");
 		} else {
 
-			// put back tiles to the board...
-			foreach (int n in posedTiles) {
-				// The board must be restored to its full state before another random fill is
-				// tried.
-				AddTile(tiles[n]);
-			}
-
 			// ...and try again
 			if (shuffleCounter < shuffleMax) {
+				// put back tiles to the board...
+				foreach (int n in posedTiles) {
+					// The board must be restored to its full state before another random fill is
+					// tried.
+					AddTile(tiles[n]);
+				}
 				FillLayout();
 			} else {
 				// After shuffleMax failed attempts, the tiles keep the values of the last partial
-				// attempt.
+				// attempt, and its lifted tiles are put back once by PoseTiles.
 				Debug.Log("Failed to shuffle");
 			}
 		}
@@ -694,9 +693,9 @@ public class GameManager : MonoBehaviour {
 			ShuffleTiles(false);
 
 			// ...or not
-			if (shuffleCounter < shuffleMax) {
-				// Fewer attempts than shuffleMax means the fill succeeded, so a shuffle is
-				// offered. Otherwise the game ends on the loss alert.
+			if (boardTiles.Count == 0) {
+				// An empty board means the fill succeeded, so a shuffle is offered. Otherwise the
+				// game ends on the loss alert.
 				ShowAlertBox(3 , "No more free pairs !");
 			} else {
 				ShowAlertBox(2 , "No more free pairs !");
@@ -708,15 +707,15 @@ public class GameManager : MonoBehaviour {
 	}
 
 
-	// Pause game on application focus
-	void OnApplicationFocus(bool pauseStatus) {
+	// Pause game when application focus is lost
+	void OnApplicationFocus(bool hasFocus) {
 
 		// An open alert already blocks play, and pausing on top of it would stack two menus.
 		if (alertBox) {
 			return;
 		}
 
-		if (pauseStatus) {
+		if (!hasFocus) {
 			if (menuPause) {
 				ButtonPause();
 			}

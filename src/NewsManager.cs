@@ -68,9 +68,13 @@ public class NewsManager : MonoBehaviour {
 			yield break; 
 		}
 
-		// Images of any other width are dropped, since the banner sprite cuts a 600x80 rect.
-		if (w.texture.width == 600) {
-			newsImage = w.texture;
+		// Images of any other width are dropped, since the banner sprite cuts a 600x80 rect. Each
+		// read of w.texture makes a new texture, so it is read once.
+		Texture2D texture = w.texture;
+		if (texture.width == 600) {
+			newsImage = texture;
+		} else {
+			Destroy (texture);
 		}
 
 		UpdateNewsBanner ();
@@ -132,6 +136,7 @@ public class NewsManager : MonoBehaviour {
 						break;
 					} else {
 						isNewsLoading = false;
+						break;
 					}
 				}
 			}
