@@ -366,7 +366,6 @@ public class GameManager : MonoBehaviour {
 			Debug.Log("Filled in " +shuffleCounter+ " tries");
 		} else {
 
-			// ...and try again
 			if (shuffleCounter < shuffleMax) {
 				// put back tiles to the board...
 				foreach (int n in posedTiles) {
@@ -374,6 +373,7 @@ public class GameManager : MonoBehaviour {
 					// tried.
 					AddTile(tiles[n]);
 				}
+				// ...and try again
 				FillLayout();
 			} else {
 				// After shuffleMax failed attempts, the tiles keep the values of the last partial
