@@ -35,9 +35,15 @@ public class Player
 		SceneManager.LoadScene("Home");
 		Frame(0);
 		Engine.Focus(true);
-		// Lets the news fetch that the focus started finish, as a player would before anyone looks.
-		while (Engine.Busy && clock.Elapsed.TotalSeconds < 10) Frame(Elapsed());
+		Settle();
 		return Screen();
+	}
+
+	// Lets the news fetch that a focus gain started finish, as a player would before anyone looks.
+	void Settle()
+	{
+		Stopwatch waited = Stopwatch.StartNew();
+		while (Engine.Busy && waited.Elapsed.TotalSeconds < 10) Frame(Elapsed());
 	}
 
 	// One command: a button's number, "click X Y", "wait S", "focus on|off"; "quit" gives null.
@@ -58,6 +64,7 @@ public class Player
 		} else if (w[0] == "focus" && w.Length == 2) {
 			Engine.Focus(w[1] == "on");
 			Frame(Elapsed());
+			Settle();
 		} else {
 			return "? commands: a button's number, click X Y, wait S, focus on|off, quit\n";
 		}
@@ -110,17 +117,23 @@ public class Player
 		return sb.ToString();
 	}
 
+	// Inactive, or moved off-screen to x = -1000 as the scripts hide their panels.
+	static bool Hidden(GameObject go)
+	{
+		return !go.activeSelf || go.transform.localPosition.x <= -1000;
+	}
+
 	static bool Visible(GameObject go)
 	{
 		for (Transform t = go.transform; t != null; t = t.parent) {
-			if (!t.gameObject.activeSelf || t.localPosition.x <= -1000) return false;
+			if (Hidden(t.gameObject)) return false;
 		}
 		return true;
 	}
 
 	void Show(GameObject go, int depth, StringBuilder sb)
 	{
-		if (!go.activeSelf || go.transform.localPosition.x <= -1000) return;
+		if (Hidden(go)) return;
 		string indent = new string(' ', depth * 2);
 		Image image = go.GetComponent<Image>();
 		Button button = go.GetComponent<Button>();

@@ -18,7 +18,6 @@ public class NewsTests
 		// A new fetch keeps the entry already shown.
 		s.Do("focus off");
 		s.Do("focus on");
-		for (int i = 0; i < 100 && Engine.Busy; i++) s.Do("wait 0.1");
 		s.output.GetStringBuilder().Clear();
 		s.Press("Banner");
 		Assert.Contains("com.example.tilegarden", s.output.ToString());
