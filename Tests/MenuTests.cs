@@ -144,11 +144,13 @@ public class MenuTests
 		s.Press("Home");
 		s.Press("Favorites");
 		string[] names = Dailies()[..2];
-		Assert.Equal(new[] { names[0], names[1], "Empty", "Empty", "Empty", "Empty" }, s.screen.Split('\n').Where(l => l.Contains("] ") && !l.Contains("Favorite") || l.Trim() == "Empty").Take(6).Select(l => l.Split("] ").Last().Trim()));
+		// The six slots' names, or Empty.
+		Func<string[]> slots = () => s.screen.Split('\n').Where(l => l.Contains("] ") && !l.Contains("Favorite") || l.Trim() == "Empty").Take(6).Select(l => l.Split("] ").Last().Trim()).ToArray();
+		Assert.Equal(new[] { names[0], names[1], "Empty", "Empty", "Empty", "Empty" }, slots());
 		s.Press("Favorite");
 		Assert.Contains("Remove this layout from favorites?", s.screen);
 		s.Press("OK");
-		Assert.Equal(new[] { "Empty", names[1], "Empty" }, s.screen.Split('\n').Where(l => l.Contains("] ") && !l.Contains("Favorite") || l.Trim() == "Empty").Take(3).Select(l => l.Split("] ").Last().Trim()));
+		Assert.Equal(new[] { "Empty", names[1], "Empty" }, slots()[..3]);
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("favorites0filename"));
 	}
 
