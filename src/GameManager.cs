@@ -317,14 +317,14 @@ public class GameManager : MonoBehaviour {
 
 		// count tiles
 		int c = 0;
-		// This is the number of tiles, not pairs. The loop below runs for half of it.
-		int nb_pairs = boardTiles.Count;
+		// The loop below runs for half of the board's tiles, one pair at a time.
+		int nb_board_tiles = boardTiles.Count;
 
 		// reset
 		posedTiles.Clear();
 
 		// set a new pair of tiles
-		for (int i = 0; i < nb_pairs/2; i++) {
+		for (int i = 0; i < nb_board_tiles/2; i++) {
 
 			// refresh open tiles list
 			CheckOpenTiles();
@@ -394,15 +394,15 @@ public class GameManager : MonoBehaviour {
 				mixedTileIDs[i] = i;
 			}
 		} else {
-			List<int> tmp = new List<int>();
+			List<int> values = new List<int>();
 			for (int i = 0; i < boardTiles.Count; i++) {
-				tmp.Add(tiles[boardTiles[i]].value);
+				values.Add(tiles[boardTiles[i]].value);
 			}
 			// Sorting keeps same-face values next to each other, so positions 2k and 2k+1 form a
 			// matching pair for the swap below.
-			tmp.Sort();
+			values.Sort();
 			for (int i = 0; i < boardTiles.Count; i++) {
-				mixedTileIDs[i] = tmp[i];
+				mixedTileIDs[i] = values[i];
 			}
 		}
 
@@ -431,12 +431,12 @@ public class GameManager : MonoBehaviour {
 
 		float max = 0;
 
-		switch (MainManager.instance.shadingMode) {
+		switch ((eShadingMode)MainManager.instance.shadingMode) {
 
-			case 0: // none
+			case eShadingMode.None:
 				break;
 
-			case 1: // neighbor
+			case eShadingMode.Occlusion:
 
 				// count neighbors (take care of map borders)
 				foreach (int n in boardTiles) {
@@ -455,7 +455,7 @@ public class GameManager : MonoBehaviour {
 				}
 				break;
 
-			case 2: // layer
+			case eShadingMode.ZOrder:
 
 				// get max layer from layout
 				foreach (int n in boardTiles) {
@@ -650,7 +650,7 @@ public class GameManager : MonoBehaviour {
 				if ((layout.id+1)%6 != 0) {
 					// The extra board of each group opens when all five regular boards of that
 					// group have reached Dragon time or Dragon level.
-					int group = ((int)(layout.id/6)*6);
+					int group = (layout.id/6)*6;
 					cLayout extra = MainManager.instance.classicLayouts[group+5];
 					if (extra.isLocked) {
 						bool unlock = true;
@@ -757,16 +757,16 @@ public class GameManager : MonoBehaviour {
 		}
 
 		// set time to beat
-		int[] tmp_time = new int[] {
+		int[] target_times = new int[] {
 			Constants.TIME_EAGLE , Constants.TIME_TIGER , Constants.TIME_DRAGON , layout.personalBest
 		};
-		string[] tmp_name = new string[] {
+		string[] target_names = new string[] {
 			"Eagle" , "Tiger" , "Dragon" , "Best"
 		};
 		// The layout's time rank (0..3) selects the next target, and a rank of 3 targets the
 		// personal best.
-		timeToBeat = tmp_time[layout.time];
-		rightNames.text = tmp_name[layout.time] + "\nTime";
+		timeToBeat = target_times[layout.time];
+		rightNames.text = target_names[layout.time] + "\nTime";
 
 		// create select game objects
 		select = Instantiate(selectPrefab);
@@ -863,7 +863,7 @@ public class GameManager : MonoBehaviour {
 				if (selectedTile == 0) {
 					select.SetActive(true);
 					selectedTile = tiles[n].id;
-					select.transform.position = hit.transform.gameObject.transform.position;
+					select.transform.position = hit.transform.position;
 
 				} else if (selectedTile == tiles[n].id) { // check if tile is now deselected
 					select.SetActive(false);
@@ -898,7 +898,7 @@ public class GameManager : MonoBehaviour {
 						select.SetActive(true);
 						selectedTile = tiles[n].id;
 						// The small negative z draws the selection marker in front of the tile.
-						select.transform.position = hit.transform.gameObject.transform.position + new Vector3(0 , 0 , -0.005f);
+						select.transform.position = hit.transform.position + new Vector3(0 , 0 , -0.005f);
 					}
 				}
 
@@ -923,9 +923,9 @@ public class GameManager : MonoBehaviour {
 		// Steps to the next hint. This needs at least one available pair, or the modulo divides by
 		// zero.
 		helpCounter = (helpCounter+1)%helpMoves.Count;
-		cPair tile = helpMoves[helpCounter];
-		RemoveTile(tile.tile_a , true);
-		RemoveTile(tile.tile_b , true);
+		cPair pair = helpMoves[helpCounter];
+		RemoveTile(pair.tile_a , true);
+		RemoveTile(pair.tile_b , true);
 		help[0].SetActive(false);
 		help[1].SetActive(false);
 		select.SetActive(false);
@@ -1007,11 +1007,11 @@ public class GameManager : MonoBehaviour {
 		}
 
 		helpCounter = (helpCounter+1)%helpMoves.Count;
-		cPair tile = helpMoves[helpCounter];
+		cPair pair = helpMoves[helpCounter];
 		help[0].SetActive(true);
 		help[1].SetActive(true);
-		Vector3 pos1 = tile.tile_a.node.transform.position;
-		Vector3 pos2 = tile.tile_b.node.transform.position;
+		Vector3 pos1 = pair.tile_a.node.transform.position;
+		Vector3 pos2 = pair.tile_b.node.transform.position;
 		pos1.z -= 0.005f;
 		pos2.z -= 0.005f;
 		help[0].transform.position = pos1;
