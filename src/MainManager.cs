@@ -68,9 +68,9 @@ public class MainManager : MonoBehaviour
 	{
 		// Only the object named "MainManager" survives; any other copy brought in by reloading a
 		// scene destroys itself.
-		GameObject objs = GameObject.Find ("MainManager");
+		GameObject manager = GameObject.Find ("MainManager");
 
-		if(objs != gameObject) {
+		if(manager != gameObject) {
 			Destroy (gameObject);
 		} else {
 			DontDestroyOnLoad (gameObject);
@@ -115,7 +115,7 @@ public class MainManager : MonoBehaviour
 			}
 		}
 
-		classicLayouts = new cLayout[24];
+		classicLayouts = new cLayout[Constants.NB_LAYOUTS];
 		dailyLayouts = new cLayout[6];
 		favoritesLayouts = new cLayout[6];
 
@@ -137,7 +137,7 @@ public class MainManager : MonoBehaviour
 					// The thumbnail is found by name among the daily files, so a saved name not
 					// among them gives index -1 and throws.
 					favoritesLayouts [id] = new cLayout ("favorites", id,
-						dailyFiles [Array.IndexOf (dailyFileNames, PlayerPrefs.GetString ("favorites" + id + "filename"))], false);
+						dailyFiles [Array.IndexOf (dailyFileNames, file_name)], false);
 				}
 			}
 
@@ -145,8 +145,8 @@ public class MainManager : MonoBehaviour
 			// same thumbnail.
 			CheckDay ();
 
-			for(int i = 0; i < 24; i++) {
-				classicLayouts [i] = new cLayout ("classic", i, classicFiles[i], PlayerPrefs.GetInt ("classic" + i + "isLocked") == 1 ? true : false);
+			for(int i = 0; i < Constants.NB_LAYOUTS; i++) {
+				classicLayouts [i] = new cLayout ("classic", i, classicFiles[i], PlayerPrefs.GetInt ("classic" + i + "isLocked") == 1);
 			}
 
 		} else {
@@ -159,12 +159,12 @@ public class MainManager : MonoBehaviour
 			// NewDay also stores the day, so the next start takes the saved branch.
 			NewDay (System.DateTime.Now.DayOfYear);
 
-			for (int i = 0; i < 24; i++) {
+			for (int i = 0; i < Constants.NB_LAYOUTS; i++) {
 				classicLayouts [i] = new cLayout ("classic", i, classicFiles[i], true);
 			}
 			// On first run only the first classic layout starts unlocked.
 			classicLayouts [0].isLocked = false;
-			for (int i = 0; i < 24; i++) {
+			for (int i = 0; i < Constants.NB_LAYOUTS; i++) {
 				classicLayouts [i].Save ();
 			}
 		}
@@ -202,7 +202,7 @@ public class MainManager : MonoBehaviour
 	/// </summary>
 	void NewDay(int day)
 	{
-		int[] tab = new int[]{-1,-1,-1,-1,-1,-1};
+		int[] picked = new int[]{-1,-1,-1,-1,-1,-1};
 		dayOfTheYear = day;
 		UnityEngine.Random.InitState (dayOfTheYear);
 
@@ -212,14 +212,14 @@ public class MainManager : MonoBehaviour
 		// this never ends.
 		while (count < 6) {
 			int r = UnityEngine.Random.Range (0, dailyFiles.Length);
-			if (Array.IndexOf (tab, r) == -1) {
-				tab [count] = r;
+			if (Array.IndexOf (picked, r) == -1) {
+				picked [count] = r;
 				count ++;
 			}
 		}
 
 		for (int id = 0; id < 6; id++) {
-			dailyLayouts[id] = new cLayout ("daily", id, dailyFiles[tab[id]], true);
+			dailyLayouts[id] = new cLayout ("daily", id, dailyFiles[picked[id]], true);
 			dailyLayouts [id].isLocked = false;
 			dailyLayouts [id].Save ();
 			// A daily layout already in favourites takes over its saved progress.
@@ -259,8 +259,8 @@ public class MainManager : MonoBehaviour
 	public static string PrintTime(int time)
 	{
 		int min = time / 600;
-		int sec = time % (600);
+		int sec = time % 600;
 
-		return min.ToString() + ":" + string.Format("{0:00.0}", (float)(sec/10f));
+		return min.ToString() + ":" + string.Format("{0:00.0}", sec/10f);
 	}
 }
