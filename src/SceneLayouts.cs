@@ -37,7 +37,7 @@ public class SceneLayouts : MonoBehaviour
 				int count = 0;
 				for (int i = 0; i < 4; i++) {
 					
-					GameObject order = container.transform.GetChild (i).gameObject;
+					GameObject page = container.transform.GetChild (i).gameObject;
 
 					for (int j = 0; j < 6; j++) {
 
@@ -48,7 +48,7 @@ public class SceneLayouts : MonoBehaviour
 
 						InitSlot (slot, layout);
 
-						slot.transform.SetParent (order.transform, false);
+						slot.transform.SetParent (page.transform, false);
 
 						// Lambda captures the loop-local layout, so each slot keeps its own.
 						slot.buttonLocker.onClick.AddListener(delegate {ButtonLocker (layout);});
@@ -100,8 +100,8 @@ public class SceneLayouts : MonoBehaviour
 
 				if(layout == null) {
 					// Empty favourite slots take the locked prefab with its parts hidden.
-					SlotLayout je = Instantiate (prefabLocked).GetComponent<SlotLayout> ();
-					InitEmptySlot (je);
+					SlotLayout empty_slot = Instantiate (prefabLocked).GetComponent<SlotLayout> ();
+					InitEmptySlot (empty_slot);
 				} else {
 					
 					SlotLayout slot = Instantiate (prefabUnlocked).GetComponent<SlotLayout> ();
@@ -277,11 +277,11 @@ public class SceneLayouts : MonoBehaviour
 		SlotLayout slot = container.transform.GetChild (slotID).GetComponent<SlotLayout> ();
 		Destroy (slot.gameObject);
 
-		SlotLayout je = Instantiate (prefabLocked).GetComponent<SlotLayout> ();
-		je.transform.SetParent (container.transform, false);
-		InitEmptySlot (je);
+		SlotLayout empty_slot = Instantiate (prefabLocked).GetComponent<SlotLayout> ();
+		empty_slot.transform.SetParent (container.transform, false);
+		InitEmptySlot (empty_slot);
 		// The placeholder takes the removed slot's position so child indices still match slotIDs.
-		je.transform.SetSiblingIndex (slotID);
+		empty_slot.transform.SetSiblingIndex (slotID);
 		messageBox.transform.localPosition = new Vector3(-1000f, 0f, 0f);
 	}
 
