@@ -97,16 +97,14 @@ public class NewsManager : MonoBehaviour {
 			if (text [0].Contains ("0")) {
 				Debug.Log ("- random news -");
 				List<int> list = new List<int> ();
-				int count = 1;
 
 				for (int i = 1; i < text.Length; i++) {
 					string[] ad = text [i].Split ("|" [0]);
-					// Entries naming this game are skipped so it never advertises itself; count
-					// holds the line index.
+					// Entries naming this game are skipped so it never advertises itself; the list
+					// holds line indices.
 					if (ad.Length > 1 && !ad [0].Contains (Constants.gameName)) {
-						list.Add (count);
+						list.Add (i);
 					}
-					count++;
 				}
 
 				if (list.Count == 0) {
@@ -156,23 +154,23 @@ public class NewsManager : MonoBehaviour {
 
 		// While a fetch runs the banner is hidden so a stale image does not stay shown.
 		if (!isNewsLoading) {
-			button.transform.GetChild(0).gameObject.transform.GetComponent<Image> ().sprite = Sprite.Create (newsImage, new Rect (0, 0, 600, 80), new Vector2 (0.5f, 0.5f));
+			button.transform.GetChild(0).GetComponent<Image> ().sprite = Sprite.Create (newsImage, new Rect (0, 0, 600, 80), new Vector2 (0.5f, 0.5f));
 			if (newsLink != string.Empty) {
 				button.transform.GetComponent<Image> ().enabled = true;
-				button.transform.GetChild(0).gameObject.transform.GetComponent<Image> ().enabled = true;
-				button.transform.GetChild(0).gameObject.transform.GetComponent<Button> ().enabled = true;
+				button.transform.GetChild(0).GetComponent<Image> ().enabled = true;
+				button.transform.GetChild(0).GetComponent<Button> ().enabled = true;
 				// Listeners are cleared first so repeated updates do not stack clicks.
-				button.transform.GetChild(0).gameObject.transform.GetComponent<Button> ().onClick.RemoveAllListeners ();
-				button.transform.GetChild(0).gameObject.transform.GetComponent<Button> ().onClick.AddListener (delegate {
+				button.transform.GetChild(0).GetComponent<Button> ().onClick.RemoveAllListeners ();
+				button.transform.GetChild(0).GetComponent<Button> ().onClick.AddListener (delegate {
 					MainManager.instance.ButtonNews (); });
 			} else {
 				button.transform.GetComponent<Image> ().enabled = false;
-				button.transform.GetChild(0).gameObject.transform.GetComponent<Image> ().enabled = false;
-				button.transform.GetChild(0).gameObject.transform.GetComponent<Button> ().enabled = false;
+				button.transform.GetChild(0).GetComponent<Image> ().enabled = false;
+				button.transform.GetChild(0).GetComponent<Button> ().enabled = false;
 			}
 		} else {
 			button.transform.GetComponent<Image> ().enabled = false;
-			button.transform.GetChild(0).gameObject.transform.GetComponent<Image> ().enabled = false;
+			button.transform.GetChild(0).GetComponent<Image> ().enabled = false;
 		}
 	}
 
