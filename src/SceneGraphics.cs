@@ -14,14 +14,14 @@ public class SceneGraphics : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		tileSelector.transform.position = tileButtons.transform.GetChild (MainManager.instance.tilesetID).transform.position;
-		backgroundSelector.transform.position = backgroundButtons.transform.GetChild (MainManager.instance.backgroundID).transform.position;
+		tileSelector.transform.position = tileButtons.transform.GetChild (MainManager.instance.tilesetID).position;
+		backgroundSelector.transform.position = backgroundButtons.transform.GetChild (MainManager.instance.backgroundID).position;
 	}
 
 	public void ButtonTileset(int id)
 	{
 		if (MainManager.instance.soundEffects == 1) MainManager.instance.clicSound.Play ();
-		tileSelector.transform.position = tileButtons.transform.GetChild (id).transform.position;
+		tileSelector.transform.position = tileButtons.transform.GetChild (id).position;
 		// Kept only in memory until SceneHome saves it.
 		MainManager.instance.tilesetID = id;
 	}
@@ -29,7 +29,7 @@ public class SceneGraphics : MonoBehaviour
 	public void ButtonBackground(int id)
 	{
 		if (MainManager.instance.soundEffects == 1) MainManager.instance.clicSound.Play ();
-		backgroundSelector.transform.position = backgroundButtons.transform.GetChild(id).transform.position;
+		backgroundSelector.transform.position = backgroundButtons.transform.GetChild(id).position;
 		MainManager.instance.backgroundID = id;
 	}
 
