@@ -3,7 +3,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8-10 and the rules they rest on, driven through the host's Game scene.
+// The game board, its tools and its end, with the rules they rest on, driven through the host's
+// Game scene.
 public class GameTests
 {
 	// A started game of the classic layout at that index, unlocked through the saved preferences.

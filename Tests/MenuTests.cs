@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-7, 11, 12 and 14: the menus and lists, driven through the host.
+// The start, the menus and lists, graphics, options and a new day, driven through the host.
 public class MenuTests
 {
 	static string[] Dailies() { return Enumerable.Range(0, 6).Select(i => PlayerPrefs.GetString("daily" + i + "filename")).ToArray(); }

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 13: the news banner from the news list and its image.
+// The news banner from the news list and its image.
 public class NewsTests
 {
 	[Fact]
